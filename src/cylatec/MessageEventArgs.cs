@@ -1,0 +1,12 @@
+namespace cylatec
+{
+    public class MessageEventArgs
+    {
+        public string MessageBody;
+        public string SendTime;
+
+        public MessageEventArgs()
+        {
+        }
+    }
+}
