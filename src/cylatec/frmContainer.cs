@@ -143,11 +143,13 @@ namespace cylatec
         public void printBannerText(string s)
         {
             m_bannerText = s;
+            pictureBoxTopClient.Invalidate();
         }
 
         private void pictureBoxTopClient_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-
+            TextRenderer.DrawText(e.Graphics, m_bannerText, Font, pictureBoxTopClient.ClientRectangle, Color.DarkRed,
+                TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
         }
 
         private void frmContainer_SizeChanged(object sender, EventArgs e)

@@ -88,6 +88,18 @@ namespace org.rendarex.db
         }
 
         /// <summary>
+        /// 执行一个带参数的SQL语句，值都通过参数传入
+        /// </summary>
+        public bool executeSQL(string strSQL, params SQLiteParameter[] parameters)
+        {
+            m_commander.CommandText = strSQL;
+            m_commander.Parameters.Clear();
+            m_commander.Parameters.AddRange(parameters);
+            m_commander.ExecuteNonQuery();
+            return true;
+        }
+
+        /// <summary>
         /// 执行一个SQL语句，用于查询，可以是没有参数的SQL语句
         /// </summary>
         /// <param name="strSQL"></param>

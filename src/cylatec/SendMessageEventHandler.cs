@@ -1,0 +1,4 @@
+namespace cylatec
+{
+    public delegate void SendMessageEventHandler(object sender, MessageEventArgs e);
+}
