@@ -1,4 +1,4 @@
-# Stands in for the cylatec service's XMPP server (protocol in /work/shared/DESIGN.md).
+# Stands in for the service's XMPP server: non-SASL login, chat relay with history, admin console.
 import argparse, datetime, os, socketserver, sys, threading, uuid
 import xml.etree.ElementTree as ET
 from xml.sax.saxutils import escape
