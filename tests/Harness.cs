@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -48,7 +49,7 @@ namespace cylatec.Tests
             Wait(() => CanConnect(XmppPort) && CanConnect(WebPort));
         }
 
-        static void Spawn(string args)
+        public static Process Spawn(string args)
         {
             ProcessStartInfo psi = new ProcessStartInfo("python3", args);
             psi.WorkingDirectory = Repo;
@@ -60,6 +61,7 @@ namespace cylatec.Tests
             p.BeginOutputReadLine();
             p.BeginErrorReadLine();
             servers.Add(p);
+            return p;
         }
 
         /// <summary>A line typed at the XMPP server stand-in's console.</summary>
@@ -97,7 +99,7 @@ namespace cylatec.Tests
             return true;
         }
 
-        /// <summary>Runs the action; every message box it opens is answered and its text kept.</summary>
+        /// <summary>Runs the action; every dialog it opens is answered and its text kept.</summary>
         public static List<string> Dialogs(Action<List<string>> action, DialogResult answer = DialogResult.OK)
         {
             List<string> texts = new List<string>();
@@ -109,8 +111,9 @@ namespace cylatec.Tests
                 ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
                 foreach (Form f in forms)
                 {
-                    if (f.GetType().Name != "MessageBoxForm") continue;
-                    texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                    if (!f.Modal) continue;
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    texts.Add(text == null ? f.Text : (string)text.GetValue(f));
                     f.DialogResult = answer;
                     f.Close();
                 }
@@ -171,14 +174,14 @@ namespace cylatec.Tests
         }
 
         /// <summary>A second user of the service, straight through the XMPP library.</summary>
-        public static XmppClientConnection Other(string user, List<agsXMPP.protocol.client.Message> inbox)
+        public static XmppClientConnection Other(string user, ConcurrentQueue<agsXMPP.protocol.client.Message> inbox)
         {
             XmppClientConnection c = new XmppClientConnection("127.0.0.1", XmppPort);
             c.Username = c.Resource = user;
             c.Password = user + "123";
             bool ok = false;
             c.OnLogin += delegate { ok = true; };
-            c.OnMessage += (s, m) => { lock (inbox) inbox.Add(m); };
+            c.OnMessage += (s, m) => inbox.Enqueue(m);
             c.Open();
             Assert.True(Wait(() => ok));
             return c;
@@ -189,6 +192,7 @@ namespace cylatec.Tests
             if (AppManager.MainUI != null && !AppManager.MainUI.IsDisposed)
                 AppManager.MainUI.Close();
             frmAdvertisement.getInstance().Dispose();
+            frmOptions.getInstance().Dispose();
             XMPPControler.getInstance().logout();
             Application.DoEvents();
         }

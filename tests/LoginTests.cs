@@ -48,6 +48,7 @@ namespace cylatec.Tests
                 Assert.Equal("bob123", AppManager.AESDecrypt(r[0].ToString()));
                 Assert.NotEqual("bob123", r[0].ToString());
             }
+            XMPPControler.getInstance().logout();
             Login("bob", "bob123", remember: false);
             using (var r = SQLiteProvider.getInstance().ExecuteReader("select Password from LoginUser where UserName='bob'"))
             {

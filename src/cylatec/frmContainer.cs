@@ -213,6 +213,9 @@ namespace cylatec
 
         private void oExit_Click(object sender, EventArgs e)
         {
+            // Mono's Application.Exit disposes the forms without raising FormClosed, so the main
+            // window is closed first to log out.
+            Close();
             Application.Exit();
         }
 
