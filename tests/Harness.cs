@@ -45,7 +45,7 @@ namespace cylatec.Tests
             File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + OpenedLog + "\n");
             Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
             Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
-            AppDomain.CurrentDomain.DomainUnload += delegate { foreach (Process p in servers) p.Kill(); };
+            AppDomain.CurrentDomain.DomainUnload += delegate { foreach (Process p in servers) if (!p.HasExited) p.Kill(); };
             Wait(() => CanConnect(XmppPort) && CanConnect(WebPort));
         }
 
