@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -69,23 +72,42 @@ namespace cylatec.Tests
             }));
         }
 
+        /// <summary>Shows the notice window; the window must open without holding up the program.</summary>
+        static frmAdvertisement ShowNotice(Action show)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            show();
+            Assert.InRange(sw.ElapsedMilliseconds, 0, 900);
+            Assert.True(frmAdvertisement.getInstance().Visible);
+            return frmAdvertisement.getInstance();
+        }
+
         [Fact]
         public void NoticeWindowTakesItsSizeFromTheSiteOrSaysTheNetworkIsDown()
         {
             frmContainer ui = Main();
             frmAdvertisement ad = frmAdvertisement.getInstance();
-            Assert.Equal(new System.Drawing.Size(480, 360), ad.ClientSize);
+            Assert.True(Wait(() => ad.ClientSize == new System.Drawing.Size(480, 360)));
             Assert.False(Find<Label>(ad, "lblMessage").Visible);
             ad.Dispose();
 
-            WithDomain("http://127.0.0.1:" + FreePort(), () =>
+            // After login the window opens at once and fills after its random delay.
+            ad = ShowNotice(() => frmAdvertisement.getInstance().doShow(ui));
+            Assert.Null(ad.Tag);
+            Assert.True(Wait(() => ad.ClientSize == new System.Drawing.Size(480, 360), 12000));
+            ad.Dispose();
+
+            // A site that doesn't answer holds up nothing; a dropped connection is told.
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            WithDomain("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port, () =>
             {
-                Field<ToolStripMenuItem>(ui, "oShowNotice").PerformClick();
-                ad = frmAdvertisement.getInstance();
-                Assert.True(ad.Visible);
+                ad = ShowNotice(() => Field<ToolStripMenuItem>(ui, "oShowNotice").PerformClick());
                 Assert.Equal(1, ad.Tag);
                 Label message = Find<Label>(ad, "lblMessage");
-                Assert.True(message.Visible);
+                Assert.False(Wait(() => message.Visible, 500));
+                silent.Stop();
+                Assert.True(Wait(() => message.Visible));
                 Assert.Equal("网络问题，暂时无法访问公告", message.Text);
             });
         }

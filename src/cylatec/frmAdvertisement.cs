@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using System;
 
 namespace cylatec
@@ -39,7 +40,7 @@ namespace cylatec
             }
         }
 
-        private void frmAdvertisement_Load(object sender, System.EventArgs e)
+        private async void frmAdvertisement_Load(object sender, System.EventArgs e)
         {
             try
             {
@@ -49,16 +50,17 @@ namespace cylatec
                     System.Random rd = new System.Random(Environment.TickCount);
                     int seed1 = rd.Next(0, 5);
                     int seed2 = rd.Next(1000, 5000);
-                    Thread.Sleep(seed1 * 1000 + seed2);
+                    await Task.Delay(seed1 * 1000 + seed2);
                 }
 
-                WebClient client = new WebClient();
+                using (WebClient client = new WebClient())
+                {
+                    string result = await client.DownloadStringTaskAsync(AppManager.CYLATEC_DOMAIN + "/advertisement/config.txt");
+                    string[] config = result.Split(',');
+                    this.ClientSize = new System.Drawing.Size(System.Convert.ToInt32(config[0]), System.Convert.ToInt32(config[1]));                    
 
-                string result = client.DownloadString(AppManager.CYLATEC_DOMAIN + "/advertisement/config.txt");
-                string[] config = result.Split(',');
-                this.ClientSize = new System.Drawing.Size(System.Convert.ToInt32(config[0]), System.Convert.ToInt32(config[1]));                    
-
-                webBrowserAd.Navigate(config[2]);
+                    webBrowserAd.Navigate(config[2]);
+                }
 
             }
             catch
