@@ -14,6 +14,9 @@ namespace cylatec.Tests
         [Fact]
         public void StartOnFreshDatabaseCreatesSchemaAndListsRememberedAccounts()
         {
+            // The database opens again after it was closed.
+            SQLiteProvider.getInstance().closeDatabase();
+            SQLiteProvider.getInstance().openDatabase();
             foreach (string table in new[] { "LoginUser", "MessageRecord", "sysconfig" })
                 SQLiteProvider.getInstance().executeSQL("drop table " + table);
             AppManager.createTables();

@@ -41,9 +41,10 @@ namespace org.rendarex.db
         /// <returns></returns>
         public bool closeDatabase()
         {
-            // The command is disposed before the connection closes; reopening later reuses the
-            // disposed command object.
+            // The command is disposed before the connection closes; a new one takes its place, and
+            // openDatabase binds it when the database is opened again.
             m_commander.Dispose();          
+            m_commander = new SQLiteCommand();
             connection.Close();
             return true;
         }
