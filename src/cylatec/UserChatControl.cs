@@ -137,7 +137,7 @@ namespace cylatec
                 foreach (Match match in matches)
                 {
                     string link = match.Groups[1].Value;
-                    if (!Regex.IsMatch(link, @"(https?://)?(www\.)?cylatec.org"))
+                    if (!Regex.IsMatch(link, @"^(https?://)?(www\.)?cylatec\.org(:\d+)?(/|$)"))
                     {
                         retBody = retBody.Replace(link, "***");
                     }
@@ -186,13 +186,12 @@ namespace cylatec
                         System.Net.HttpWebRequest r1 = (System.Net.HttpWebRequest)(System.Net.WebRequest.Create(link));
                         r1.Timeout = 10 * 1000;
                         r1.ReadWriteTimeout = 10 * 1000;
-                        System.Net.HttpWebResponse rsp = (System.Net.HttpWebResponse)(r1.GetResponse());
-
-                        Stream stream = rsp.GetResponseStream();
-                        Bitmap bitmap = new Bitmap(stream);
-                        stream.Flush();
-                        stream.Close();
-                        bitmap.Save(fileFullName);
+                        using (System.Net.HttpWebResponse rsp = (System.Net.HttpWebResponse)(r1.GetResponse()))
+                        using (Stream stream = rsp.GetResponseStream())
+                        using (Bitmap bitmap = new Bitmap(stream))
+                        {
+                            bitmap.Save(fileFullName);
+                        }
                     }
                 }
             }
