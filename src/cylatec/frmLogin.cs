@@ -33,7 +33,11 @@ namespace cylatec
             try
             {
                 System.IO.Stream imgStream = System.IO.File.Open(AppManager.getAppDir() + "\\loginbanner.png", System.IO.FileMode.Open);
-                picBanner.Image = Image.FromStream(imgStream);
+                // A copy of the image, so that it doesn't need the stream once the stream is closed
+                using (Image banner = Image.FromStream(imgStream))
+                {
+                    picBanner.Image = new Bitmap(banner);
+                }
                 imgStream.Close();
             }
             catch
