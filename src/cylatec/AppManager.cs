@@ -134,8 +134,8 @@ namespace cylatec
             Version latest;
             try
             {
-                WebClient client = new WebClient();
-                latest = new Version(client.DownloadString(CYLATEC_DOMAIN + "/update/version.txt").Trim());
+                using (WebClient client = new WebClient())
+                    latest = new Version(client.DownloadString(CYLATEC_DOMAIN + "/update/version.txt").Trim());
             }
             catch
             {

@@ -248,22 +248,27 @@ namespace cylatec
 
         private void oBrowserCtrl_Click(object sender, EventArgs e)
         {
-            // The Tag marks the link menus as loaded. It is set only after all four menus are
-            // filled. A failed download or parse is swallowed and leaves the Tag null, so the next
-            // click tries again.
+            // The Tag marks the link menus as loaded. It is set once the list is downloaded and
+            // parsed, before the menus are filled, so a node that fails later adds nothing twice. A
+            // failed download or parse is swallowed and leaves the Tag null, so the next click tries
+            // again.
             if (oBrowserCtrl.Tag == null)
             {
                 //新闻链接资讯
                 try
                 {
-                    System.Net.WebClient MyWebClient = new System.Net.WebClient();
-                    MyWebClient.Encoding = Encoding.UTF8;
-                    string s = MyWebClient.DownloadString(AppManager.CYLATEC_DOMAIN + "/informationUrl/urls.xml").Trim();
+                    string s;
+                    using (System.Net.WebClient MyWebClient = new System.Net.WebClient())
+                    {
+                        MyWebClient.Encoding = Encoding.UTF8;
+                        s = MyWebClient.DownloadString(AppManager.CYLATEC_DOMAIN + "/informationUrl/urls.xml").Trim();
+                    }
                     XmlDocument doc = new XmlDocument();
                     // With no resolver, no external DTD or entity is fetched while the downloaded
                     // XML is parsed.
                     doc.XmlResolver = null;
                     doc.LoadXml(s);
+                    oBrowserCtrl.Tag = 1;
                     XmlNodeList top = doc.SelectNodes("/root/tops/top");
                     addSubMenuItem(oBrowserCtrl, top);
                     XmlNodeList blog = doc.SelectNodes("/root/blogs/blog");
@@ -274,8 +279,6 @@ namespace cylatec
 
                     XmlNodeList sites = doc.SelectNodes("/root/sites/site");
                     addSubMenuItem(oFinanceSiteCtrl, sites);
-
-                    oBrowserCtrl.Tag = 1;
                 }
                 catch
                 {
