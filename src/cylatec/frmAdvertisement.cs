@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Net;
-using System.Threading;
 using System.Threading.Tasks;
 using System;
 
