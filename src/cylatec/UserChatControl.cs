@@ -159,16 +159,16 @@ namespace cylatec
                 foreach (Match m in r.Matches(body))
                 {
                     string link = m.Groups[1].Value;
-                    string ek = Path.GetFileNameWithoutExtension(link);
+                    string imageName = Path.GetFileNameWithoutExtension(link);
 
-                    string filePath = string.Format("{0}\\image\\{1}", AppManager.getAppDir(), ek);
+                    string filePath = string.Format("{0}\\image\\{1}", AppManager.getAppDir(), imageName);
                     if (File.Exists(filePath + ".bmp"))
                     {
-                        retBody = retBody.Replace(m.Value, string.Format("[ekimg]{0}.bmp[/ekimg]", ek));
+                        retBody = retBody.Replace(m.Value, string.Format("[ekimg]{0}.bmp[/ekimg]", imageName));
                     }
                     else if (File.Exists(filePath + ".jpg"))
                     {
-                        retBody = retBody.Replace(m.Value, string.Format("[ekimg]{0}.jpg[/ekimg]", ek));
+                        retBody = retBody.Replace(m.Value, string.Format("[ekimg]{0}.jpg[/ekimg]", imageName));
                     }
                     else
                     {
@@ -181,12 +181,12 @@ namespace cylatec
 
                         string fileFullName = filePath + ".jpg";
 
-                        retBody = retBody.Replace(m.Value, string.Format("[ekimg]{0}.jpg[/ekimg]", ek));
+                        retBody = retBody.Replace(m.Value, string.Format("[ekimg]{0}.jpg[/ekimg]", imageName));
 
-                        System.Net.HttpWebRequest r1 = (System.Net.HttpWebRequest)(System.Net.WebRequest.Create(link));
-                        r1.Timeout = 10 * 1000;
-                        r1.ReadWriteTimeout = 10 * 1000;
-                        using (System.Net.HttpWebResponse rsp = (System.Net.HttpWebResponse)(r1.GetResponse()))
+                        System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)(System.Net.WebRequest.Create(link));
+                        request.Timeout = 10 * 1000;
+                        request.ReadWriteTimeout = 10 * 1000;
+                        using (System.Net.HttpWebResponse rsp = (System.Net.HttpWebResponse)(request.GetResponse()))
                         using (Stream stream = rsp.GetResponseStream())
                         using (Bitmap bitmap = new Bitmap(stream))
                         {

@@ -47,9 +47,9 @@ namespace cylatec
                 {
                     //为了防止同时登陆的用户出现在同一时间弹出广告，进行一个随机延时
                     System.Random rd = new System.Random(Environment.TickCount);
-                    int seed1 = rd.Next(0, 5);
-                    int seed2 = rd.Next(1000, 5000);
-                    await Task.Delay(seed1 * 1000 + seed2);
+                    int delaySeconds = rd.Next(0, 5);
+                    int delayMilliseconds = rd.Next(1000, 5000);
+                    await Task.Delay(delaySeconds * 1000 + delayMilliseconds);
                 }
 
                 using (WebClient client = new WebClient())

@@ -106,12 +106,12 @@ namespace cylatec
             ToolStripMenuItem oSubItem = sender as ToolStripMenuItem;
             if (oSubItem == null)
                 return;
-            string sMethod = oSubItem.Tag.ToString();
+            string sUrl = oSubItem.Tag.ToString();
             // Only absolute http or https addresses are passed on to the shell. Any other Tag
             // value makes the click do nothing.
-            if (!isWebUrl(sMethod))
+            if (!isWebUrl(sUrl))
                 return;
-            activateAndNavigate(sender, sMethod);
+            activateAndNavigate(sender, sUrl);
         }
 
         private static bool isWebUrl(string url)
