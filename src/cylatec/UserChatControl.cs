@@ -47,8 +47,7 @@ namespace cylatec
                 {
                     if (msg.XDelay == null)
                     {
-                        DateTime dtNow = DateTime.Now;
-                        strTime = dtNow.ToString("HH:mm:ss");
+                        strTime = DateTime.Now.ToString("HH:mm:ss");
                     }
                     else
                     {

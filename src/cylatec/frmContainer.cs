@@ -269,16 +269,12 @@ namespace cylatec
                     doc.XmlResolver = null;
                     doc.LoadXml(s);
                     oBrowserCtrl.Tag = 1;
-                    XmlNodeList top = doc.SelectNodes("/root/tops/top");
-                    addSubMenuItem(oBrowserCtrl, top);
-                    XmlNodeList blog = doc.SelectNodes("/root/blogs/blog");
-                    addSubMenuItem(oBlogCtrl, blog);
+                    addSubMenuItem(oBrowserCtrl, doc.SelectNodes("/root/tops/top"));
+                    addSubMenuItem(oBlogCtrl, doc.SelectNodes("/root/blogs/blog"));
 
-                    XmlNodeList video = doc.SelectNodes("/root/videos/video");
-                    addSubMenuItem(oVideoCtrl, video);
+                    addSubMenuItem(oVideoCtrl, doc.SelectNodes("/root/videos/video"));
 
-                    XmlNodeList sites = doc.SelectNodes("/root/sites/site");
-                    addSubMenuItem(oFinanceSiteCtrl, sites);
+                    addSubMenuItem(oFinanceSiteCtrl, doc.SelectNodes("/root/sites/site"));
                 }
                 catch
                 {

@@ -87,8 +87,7 @@ namespace cylatec
         private void loadLoginUsers()
         {
             //如果本地有登陆过的账户信息，加载. 缺省是最近上次登陆的账户
-            string strSQL = "select * from LoginUser order by lasttime desc";
-            SQLiteDataReader reader = SQLiteProvider.getInstance().ExecuteReader(strSQL);
+            SQLiteDataReader reader = SQLiteProvider.getInstance().ExecuteReader("select * from LoginUser order by lasttime desc");
             while (reader.Read())
             {
                 m_usersHashTable.Add(reader["UserName"].ToString(), reader["Password"].ToString());
@@ -138,7 +137,7 @@ namespace cylatec
         {
          txtPassword.Text = AppManager.AESDecrypt((string)m_usersHashTable[(sender as ComboBox).SelectedItem]);
         
-         cbSavePassword.Checked = (txtPassword.Text == "") ? false : true;
+         cbSavePassword.Checked = txtPassword.Text != "";
 
         }
 

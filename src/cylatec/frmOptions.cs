@@ -299,8 +299,7 @@ public void doShow(IWin32Window window) {
 
     private void btnRefresh_Click(object sender, EventArgs e) {
         lvProcessList.Items.Clear();
-        Process[] procList = Process.GetProcesses();
-        foreach (Process proc in procList) {
+        foreach (Process proc in Process.GetProcesses()) {
             if (AppManager.IsWindowVisible((int)proc.MainWindowHandle)!=0) {
                 ListViewItem item = lvProcessList.Items.Add(proc.Id.ToString());
                 item.Tag = proc.MainWindowHandle;
@@ -335,8 +334,7 @@ public void doShow(IWin32Window window) {
     private void lvProcessList_DoubleClick(object sender, EventArgs e) {
         if (lvProcessList.SelectedItems.Count == 0) return;
         // Tag holds the MainWindowHandle stored when the list was filled.
-        IntPtr hwnd = (IntPtr)lvProcessList.SelectedItems[0].Tag;
-        AppManager.SwitchToThisWindow(hwnd, true);
+        AppManager.SwitchToThisWindow((IntPtr)lvProcessList.SelectedItems[0].Tag, true);
     }
 
     private void btnClear_Click(object sender, EventArgs e) {

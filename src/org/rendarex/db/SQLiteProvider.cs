@@ -25,8 +25,7 @@ namespace org.rendarex.db
         {
             // The database file is always data.db inside the program directory; openDatabase must
             // run before any other call here, since every command uses this one connection.
-            string strConn = string.Format("Data Source={0}\\data.db", cylatec.AppManager.getAppDir());
-            connection.ConnectionString = strConn;
+            connection.ConnectionString = string.Format("Data Source={0}\\data.db", cylatec.AppManager.getAppDir());
             connection.Open();          
             
             // executeSQL reuses this single command object, so it must be bound to the connection
