@@ -59,7 +59,7 @@ namespace cylatec
         {
             SQLiteProvider.getInstance().executeSQL("create table if not exists LoginUser(UserName text primary key, Password text, LastTime text)");
             SQLiteProvider.getInstance().executeSQL("create table if not exists MessageRecord(Content text, RecvTime text)");
-            SQLiteProvider.getInstance().executeSQL("create table if not exists sysconfig(opacity integer default 100, hide_notification integer default 0, hide_app_hotkey integer default 81, hide_app_hotkey_modifiers integer default 131072, ext_tool text default '')");
+            SQLiteProvider.getInstance().executeSQL("create table if not exists sysconfig(opacity integer default 100, hide_notification integer default 0, hide_app_hotkey integer default " + (int)Keys.Q + ", hide_app_hotkey_modifiers integer default " + (int)Keys.Control + ", ext_tool text default '')");
         }
 
         /// <summary>
